@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class KeyCodePair
+{
+    public KeyCode downKeyCode;
+    public KeyCode upKeyCode;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RandomInstancedColor : MonoBehaviour
+{
+    public SharedGradient gradient;
+
+    void Start()
+    {
+
+    }
+}
