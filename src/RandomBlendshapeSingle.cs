@@ -38,7 +38,7 @@ public class RandomBlendshapeSingle : MonoBehaviour
         skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
     }
 
-    void FixedUpdateUpdate()
+    void FixedUpdate()
     {
         if (Time.time > nextIntervalTime)
         {

@@ -6,6 +6,8 @@ public class RandomInstancedColor : MonoBehaviour
 
     void Start()
     {
-
+        MaterialPropertyBlock properties = new MaterialPropertyBlock();
+        properties.SetColor("_Color", gradient.randomColor);
+        GetComponent<Renderer>().SetPropertyBlock(properties);
     }
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 using SWS;
 
 /// <summary>
-/// Holds waypoints, speed, a next index and a closeness distance as inspector data; its lifecycle
-/// methods are empty.
+/// Travels its waypoints in turn at speed, taking the next one (wrapping to the first) once within
+/// closeEnough of the one it heads for.
 /// </summary>
 public class WPTravelTrigger : MonoBehaviour
 {
@@ -20,6 +20,11 @@ public class WPTravelTrigger : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        Vector3 wp = wps[nextIndex].position;
+        transform.position = Vector3.MoveTowards(transform.position, wp, speed * Time.deltaTime);
+        if (Vector3.Distance(transform.position, wp) <= closeEnough)
+        {
+            nextIndex = (nextIndex + 1) % wps.Length;
+        }
     }
 }
