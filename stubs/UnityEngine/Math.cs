@@ -211,7 +211,7 @@ namespace UnityEngine
 
     public struct JointSpring
     {
-        public float spring, damper, targetPosition;
+        public float spring, targetPosition;
     }
 
     public enum Space { World, Self }
