@@ -35,9 +35,10 @@ public class Program
         Vector3 position = scene.creature.transform.position;
         Console.WriteLine($"time {Time.time:F2}: title {(scene.title.activeSelf ? "shown" : "gone")}, creature at {position} moving {scene.creature.GetComponent<Rigidbody>().velocity}");
         Console.WriteLine($"  camera at {scene.camera.transform.position}, wall {scene.wall.GetComponent<Renderer>().sharedMaterial}");
+        AppendageLabel[] labels = Object.FindObjectsOfType<AppendageLabel>();
         foreach (Appendage limb in Object.FindObjectsOfType<Appendage>().Where(a => a.isAppendageRoot && a.enabled))
         {
-            AppendageLabel label = Object.FindObjectsOfType<AppendageLabel>().FirstOrDefault(l => l.appendage == limb);
+            AppendageLabel label = labels.FirstOrDefault(l => l.appendage == limb);
             string text = label == null ? "none" : Lit(label.textDown) + " " + Lit(label.textUp);
             Console.WriteLine($"  limb at {limb.transform.position}: keys {limb.downKey}/{limb.upKey}, hinge target {limb.GetComponent<HingeJoint>().spring.targetPosition:F1}, label {text}");
         }

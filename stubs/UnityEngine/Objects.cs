@@ -109,7 +109,7 @@ namespace UnityEngine
                 {
                     if (c is Behaviour b && b.awoken)
                     {
-                        if (b.enabled && g.activeInHierarchy)
+                        if (b.live)
                         {
                             Engine.Send(b, "OnDisable");
                         }
