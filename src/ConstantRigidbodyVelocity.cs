@@ -14,7 +14,7 @@ public class ConstantRigidbodyVelocity : MonoBehaviour
 
     void FixedUpdate()
     {
-        rb.velocity = velocity;
+        rb.velocity = ignoreUpDown ? new Vector3(velocity.x, rb.velocity.y, velocity.z) : velocity;
     }
 
     void Update()

@@ -109,5 +109,10 @@ public class FollowCam : MonoBehaviour
     public void SetTarget(Transform newTarget)
     {
         target = newTarget;
+
+        if (target != null)
+        {
+            lastPosition = target.position;
+        }
     }
 }
