@@ -51,7 +51,7 @@ public class CreatureMover : MonoBehaviour
             }
         }
 
-        Vector2 input = new Vector3(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
+        Vector2 input = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
 
         if (input.magnitude > 0.1f)
         {
