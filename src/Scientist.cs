@@ -42,7 +42,6 @@ public class Scientist : MonoBehaviour
             toVictim.y = transform.position.y;
             toVictim = toVictim - transform.position;
             toVictim.y = 0;
-            float tovictimDistance = toVictim.magnitude;
             Vector3 toVictimDir = toVictim.normalized;
 
             if (Time.time > nextAttackTime)
