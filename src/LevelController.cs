@@ -33,7 +33,7 @@ public class LevelController : MonoBehaviour
 
     public void RespawnLimb()
     {
-        Vector3 worldPosition = new Vector3(Random.Range(-30f, 30), 5, Random.Range(-30f, 30f));
+        Vector3 worldPosition = new Vector3(Random.Range(-30f, 30f), 5, Random.Range(-30f, 30f));
         Instantiate(limbPrefabs[Random.Range(0, limbPrefabs.Length)], worldPosition, Quaternion.LookRotation(Random.onUnitSphere));
     }
 }
